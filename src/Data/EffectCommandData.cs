@@ -2,9 +2,6 @@ using System.Dynamic;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using EffectGenerator.Framework;
-using EffectGenerator.Dialogs.Functions;
-using EffectGenerator.Dialogs.SlideStrobeDialog;
 
 namespace EffectGenerator.Data
 {
