@@ -421,7 +421,7 @@ namespace EffectGenerator {
 
         private void RunSimFunc() {
             try {
-                int last = 0;
+                int last = _startTime;
                 Color lastc = new Color();
                 lastc.R = 0;
                 lastc.G = 0;
@@ -429,13 +429,12 @@ namespace EffectGenerator {
                 foreach(var i in simulationList) {
                     var cl = i.GetCommandList();
                     foreach(var j in cl) {
-                        // Commands at or before the start time are skipped, and last is pinned to
-                        // the start time so the first played command waits only for the span after
-                        // it.
-                        if(j.Key > _startTime) {
+                        // Commands before the start time are skipped, and last starts at the start
+                        // time so the first played command waits only for the span after it.
+                        if(j.Key >= _startTime) {
                             int tmpPause = Math.Max(0, j.Key - last);
-                            // Command keys are in 100 usec units, so multiplying by 10 is intended
-                            // to yield milliseconds; a gap of 50 units gives a 500 ms pause.
+                            // Command keys are in centiseconds, so multiplying by 10 yields
+                            // milliseconds; a gap of 50 units gives a 500 ms pause.
                             Thread.Sleep(tmpPause * 10);
                             if(j.Value is GloAssemblyColor) {
                                 WriteColourCommandToPort((j.Value as GloAssemblyColor).TargetColor);
@@ -444,11 +443,12 @@ namespace EffectGenerator {
                             } else if(j.Value is GloAssemblyRamp) {
                                 var ramp = j.Value as GloAssemblyRamp;
                                 int progress = 0;
-                                // A ramp is sent as a series of interpolated colours at most 10 ms
-                                // apart; a 25 ms ramp sends colours at 40%, 80% and 100% progress.
+                                // A ramp is sent as a series of interpolated colours at most 10
+                                // centiseconds apart; a 25 centisecond ramp sends colours at 40%, 80%
+                                // and 100% progress.
                                 while(progress < ramp.Duration) {
                                     int ElapseTime = Math.Min(10, ramp.Duration - progress);
-                                    Thread.Sleep(ElapseTime);
+                                    Thread.Sleep(ElapseTime * 10);
                                     progress += ElapseTime;
                                     Color tmpc = InterpolateColor(lastc, ramp.TargetColor, (double)progress / (double)ramp.Duration);
                                     WriteColourCommandToPort(tmpc);
@@ -521,6 +521,7 @@ namespace EffectGenerator {
             // markers to the right shift by InsertTime.
             int tmp = Math.Max(0, timemap.PositionToTime(p));
             AddTimeAfter(tmp,InsertTime);
+            UpdateTailLengths();
         }
     }
 }

@@ -53,12 +53,14 @@ namespace EffectGenerator
         private void SetColorExecute(object sender, ExecutedRoutedEventArgs e)
         {
             GetSlideStrobeArgs argwin = new GetSlideStrobeArgs();
+            int oldDuration = Duration;
    
             argwin.SlideStrobeParams = this.SlideStrobeParams;
             argwin.ColorUpdated += new ILiveColourUpdateEventHandler(argwin_ColorUpdated);
             argwin.ShowDialog();
 
             SlideStrobeParams = argwin.SlideStrobeParams;
+            OnDurationUpdate(Duration - oldDuration);
         }
 
 

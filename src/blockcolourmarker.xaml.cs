@@ -84,9 +84,11 @@ namespace EffectGenerator
         private void SetColorExecute(object sender, ExecutedRoutedEventArgs e)
         {
             ChooseColourAndDuration ccwin = new ChooseColourAndDuration();
+            int oldDuration = Duration;
             BlockColourData comm = new BlockColourData();
             comm.Color = ColorValue;
             comm.Duration = Duration;
+            ccwin.Parameters = comm;
             // Forwards the dialog's live colour changes out as LiveColourUpdate while the dialog
             // is open.
             ccwin.ColorUpdated += ccwin_ColorUpdated;
@@ -95,6 +97,8 @@ namespace EffectGenerator
             // raises EndColorUpdate.
             ColorValue = ccwin.Parameters.Color;
             Duration = ccwin.Parameters.Duration;
+            // The handler receives the change in length, so later markers can be shunted.
+            OnDurationUpdate(Duration - oldDuration);
         }
 
         void ccwin_ColorUpdated(Color c)
