@@ -209,18 +209,11 @@ namespace EffectGenerator
         private void SetFunctionExecute(object sender, ExecutedRoutedEventArgs e)
         {
             SelectFromLibrary selection = new SelectFromLibrary();
-            int hold = this.TimeStamp;
             selection.ShowDialog();
 
             if (selection.SelectedFunction != null)
             {
-                // Order matters: functionSet and functionName must be updated before UpdateHeader
-                // and Duration read __fundat.
-                this.functionSet = true;
-                this.functionName = selection.SelectedFunction.FunctionName;
-                this.TextMarker.Text = selection.SelectedFunction.FunctionName;
-                UpdateHeader();
-                OnDurationUpdate(this.Duration);
+                this.Data = selection.SelectedFunction;
             }
         }
 
@@ -279,13 +272,25 @@ namespace EffectGenerator
             {
                 return this.__fundat;
             }
+            // value must be in FunctionLibrary under its FunctionName, where __fundat looks it up.
+            set
+            {
+                int hold = this.Duration;
+                // Order matters: functionSet and functionName must be updated before UpdateHeader
+                // and Duration read __fundat.
+                this.functionSet = true;
+                this.functionName = value.FunctionName;
+                this.TextMarker.Text = value.FunctionName;
+                UpdateHeader();
+                OnDurationUpdate(this.Duration - hold);
+            }
         }
 
         private void UpdateHeader()
         {
             // Timestamps are shown as hundredths, e.g. 250 becomes "2.5"; with the "#.##" format 0
             // prints as an empty string.
-            this.Info.Header = string.Format("{0:#.##}", __fundat.Timestamp / 100.0) + " - " + "comment";
+            this.Info.Header = string.Format("{0:#.##}", this.TimeStamp / 100.0) + " - " + __fundat.FunctionName;
         }
 
         private int __time;
