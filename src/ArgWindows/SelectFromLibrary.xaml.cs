@@ -35,7 +35,6 @@ namespace EffectGenerator.ArgWindows
                     
                     // Tag carries the FunctionData that the selection handler reads back.
                     i.Tag = kvp.Value;
-                    i.Name = kvp.Key;
                     i.Content = kvp.Key;
                     functionCombo.Items.Add(i);
                 }
