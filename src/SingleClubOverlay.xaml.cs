@@ -120,7 +120,7 @@ namespace EffectGenerator {
             return AddMarker<T>(posOverride, tmp);
         }
 
-        // Takes a valid 100 usec time.
+        // Takes a valid time in centiseconds.
         public T AddMarker<T>(int time)
             where T : UserControl, IGloCommandMarker, new() {
             time = Math.Max(0, time);
@@ -129,6 +129,8 @@ namespace EffectGenerator {
 
         T AddMarker<T>(double windowpos, int fromTime_arg)
             where T : UserControl, IGloCommandMarker, new() {
+            // A time already taken moves the new marker to the next free one, so no entry is overwritten.
+            while(markers.ContainsKey(fromTime_arg)) windowpos = timemap.TimeToPosition(++fromTime_arg);
 
             TailedMarker tail = new TailedMarker();
             T tmp = new T();
@@ -202,6 +204,12 @@ namespace EffectGenerator {
 
         private void AddTimeAfter(int timeToInsertAfter, int delta) {
             if(markers.Any(p => (p.Key > timeToInsertAfter))) {
+                if(delta < 0) {
+                    // A shrink is limited so the first marker to move stops just after the one
+                    // before it, or at zero, and no two markers share a key.
+                    int firstKey = markers.First(p => (p.Key > timeToInsertAfter)).Key;
+                    delta = Math.Max(delta, markers.Keys.Where(k => (k < firstKey)).DefaultIfEmpty(-1).Max() + 1 - firstKey);
+                }
                 if(delta > 0) {
                     // Get markers to the right                    
                     var insertTimeFromRight = (from p in markers where (p.Key > timeToInsertAfter) select p).Reverse(); // must be reversed to avoid misplacement
@@ -217,7 +225,7 @@ namespace EffectGenerator {
                     }
                 } else if(delta < 0) {
                     // Shifting left keeps ascending order for the same reason: the smallest key
-                    // moves first into space that no remaining marker occupies, provided the gap
+                    // moves first into space that no remaining marker occupies, as the gap
                     // before it is at least the size of the shrink.
                     var insertTimeFromLeft = (from p in markers where (p.Key > timeToInsertAfter) select p);
                     var insertTimeFromLeftArray = insertTimeFromLeft.ToArray();
@@ -297,6 +305,8 @@ namespace EffectGenerator {
                 int oldTime = theMarker.TimeStamp;
                 double posOverrideDouble = markerStartX + diff.X;
                 theMarker.TimeStamp = Math.Max(0, timemap.PositionToTime(posOverrideDouble));
+                // A time held by another marker moves this one to the next free time, so no entry is overwritten.
+                while(markers.ContainsKey(theMarker.TimeStamp) && markers[theMarker.TimeStamp] != draggedMarker) theMarker.TimeStamp++;
                 posOverrideDouble = timemap.TimeToPosition(theMarker.TimeStamp);
                 // Update its position
                 draggedMarker.SetValue(Canvas.LeftProperty, posOverrideDouble);
@@ -408,10 +418,10 @@ namespace EffectGenerator {
         public void RunSimulation(int t) {
             if(comPortSelected && __allowSim) {
                 // Build command sequence
-                simulationList = markers.Select(p => p.Value.CoreMarker);
+                simulationList = markers.Select(p => p.Value.CoreMarker).ToList();
                 // Playback runs on a separate thread because it sleeps between commands and would
-                // otherwise block the UI. The marker sequence is evaluated lazily when the thread
-                // enumerates it.
+                // otherwise block the UI. The marker sequence is copied here, so edits made while
+                // the thread plays don't change the collection it enumerates.
                 simThread = new Thread(new ThreadStart(RunSimFunc));
                 // Set time range
                 _startTime = t;

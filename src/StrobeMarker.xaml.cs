@@ -109,9 +109,8 @@ namespace EffectGenerator
                GradientBrush brush2 = new LinearGradientBrush(__par.Color2Initial, __par.Color2Final, new System.Windows.Point(0, 0), new System.Windows.Point(1, 0));
                 lowerR.Fill = brush2;
 
-                // The tail takes the first gradient's final colour, while EndColour reports the
-                // second gradient's final colour.
-                OnEndColorUpdateEvent(__par.Color1Final);
+                // The tail takes EndColour, the second gradient's final colour.
+                OnEndColorUpdateEvent(__par.Color2Final);
             }
 
         }
@@ -224,9 +223,8 @@ namespace EffectGenerator
 
                 }
                 change = !change;
-                // If the interpolated interval is 0 or negative, t never advances and the loop
-                // does not end.
-                interval = Interpolate(t, SlideStrobeParams.Duration, SlideStrobeParams.IntervalInitial, SlideStrobeParams.IntervalFinal);
+                // An interpolated interval of 0 or less advances t by 1, so the loop ends.
+                interval = Math.Max(1, Interpolate(t, SlideStrobeParams.Duration, SlideStrobeParams.IntervalInitial, SlideStrobeParams.IntervalFinal));
                 comms[t+TimeStamp] = new GloAssembly.GloAssemblyColor(Color.FromRgb((byte)r,(byte)g,(byte)b));
 
 

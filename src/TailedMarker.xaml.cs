@@ -86,6 +86,8 @@ namespace EffectGenerator
         {
             elements.Children.Insert(0, m);
             m.EndColorUpdate += new ColorUpdateEventHandler(m_EndColorUpdate);
+            // The marker's constructor raised its end colour before this subscription.
+            m_EndColorUpdate(m, m.EndColour);
             m.LiveColourUpdate += new ColorUpdateEventHandler(m_LiveColourUpdate);
             m.VerticalAlignment = System.Windows.VerticalAlignment.Center;
 

@@ -149,11 +149,11 @@ namespace EffectGenerator
             }
             set
             {
-                // Copies into the existing object so references already handed out by Data or
-                // GetCommandData see the new values.
-                __comm.Color = value.Color;
-                __comm.Duration = value.Duration;
-                __comm.Timestamp = value.Timestamp;
+                // Copies into the existing object through the properties, so references already
+                // handed out by Data or GetCommandData see the new values and the marker is redrawn.
+                ColorValue = value.Color;
+                Duration = value.Duration;
+                TimeStamp = value.Timestamp;
             }
 
         }
