@@ -187,9 +187,9 @@ namespace EffectGenerator
         }
 
 
-        public SortedDictionary<int, GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int, GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembyCommand> ret = new SortedDictionary<int, GloAssembyCommand>();
+            SortedDictionary<int, GloAssemblyCommand> ret = new SortedDictionary<int, GloAssemblyCommand>();
             // Two entries: the colour at the start and black at the end. With Timestamp 100 and
             // Duration 250, this gives 100 and 350. With Duration 0 both keys match, so black
             // replaces the colour.

@@ -152,9 +152,9 @@ namespace EffectGenerator
         /// <summary>
         /// Always empty: a comment contributes nothing to the generated command list.
         /// </summary>
-        public SortedDictionary<int, GloAssembly.GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int, GloAssembly.GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembly.GloAssembyCommand> comms = new SortedDictionary<int, GloAssembly.GloAssembyCommand>();
+            SortedDictionary<int, GloAssembly.GloAssemblyCommand> comms = new SortedDictionary<int, GloAssembly.GloAssemblyCommand>();
             return comms;
         }
 

@@ -327,9 +327,9 @@ namespace EffectGenerator
         /// A function marker emits no assembly commands of its own; callers always get an empty
         /// dictionary.
         /// </summary>
-        public SortedDictionary<int, GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int, GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembyCommand> ret = new SortedDictionary<int, GloAssembyCommand>();
+            SortedDictionary<int, GloAssemblyCommand> ret = new SortedDictionary<int, GloAssemblyCommand>();
 
             return ret;
         }

@@ -29,7 +29,7 @@ namespace EffectGenerator
         /// <summary>
         /// The returned commands are keyed by their timestamp.
         /// </summary>
-        SortedDictionary<int, GloAssembly.GloAssembyCommand> GetCommandList();
+        SortedDictionary<int, GloAssembly.GloAssemblyCommand> GetCommandList();
         Data.GloCommandData GetCommandData();
 
     } 

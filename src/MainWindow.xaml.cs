@@ -208,17 +208,17 @@ namespace EffectGenerator
             {
                 return;
             }
-            SortedDictionary<int, GloAssembyCommand> commands = new SortedDictionary<int, GloAssembyCommand>();
+            SortedDictionary<int, GloAssemblyCommand> commands = new SortedDictionary<int, GloAssemblyCommand>();
             foreach (TailedMarker m in clubTrack.MarkerData.Values)
             {
-                foreach (KeyValuePair<int, GloAssembyCommand> c in m.CoreMarker.GetCommandList())
+                foreach (KeyValuePair<int, GloAssemblyCommand> c in m.CoreMarker.GetCommandList())
                 {
                     commands[c.Key] = c.Value;
                 }
             }
             List<string> lines = new List<string>();
             int last = 0;
-            foreach (KeyValuePair<int, GloAssembyCommand> c in commands)
+            foreach (KeyValuePair<int, GloAssemblyCommand> c in commands)
             {
                 if (c.Key > last)
                 {

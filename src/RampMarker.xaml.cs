@@ -198,9 +198,9 @@ namespace EffectGenerator
         #endregion
 
 
-        public SortedDictionary<int, GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int, GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembyCommand> c = new SortedDictionary<int, GloAssembyCommand>();
+            SortedDictionary<int, GloAssemblyCommand> c = new SortedDictionary<int, GloAssemblyCommand>();
 
             // A ramp produces a single command, keyed by its start time.
             c[__par.Timestamp] = new GloAssemblyRamp(__par.TargetColor, __par.Duration);

@@ -156,9 +156,9 @@ namespace EffectGenerator
             }
         }
 
-        public SortedDictionary<int, GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int, GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembyCommand> ret = new SortedDictionary<int, GloAssembyCommand>();
+            SortedDictionary<int, GloAssemblyCommand> ret = new SortedDictionary<int, GloAssemblyCommand>();
             // Only a start entry; the colour lasts until a later command changes it.
             ret[__comm.Timestamp] = new GloAssemblyColor(__comm.Color);
             return ret;

@@ -192,9 +192,9 @@ namespace EffectGenerator
         /// defaults the intervals grow 10, 11, 12 and so on, so pulses land at 0, 10, 21, 33 and so
         /// forth until t reaches 200. A duration of 0 or less gives an empty list.
         /// </summary>
-        public SortedDictionary<int,GloAssembly.GloAssembyCommand> GetCommandList()
+        public SortedDictionary<int,GloAssembly.GloAssemblyCommand> GetCommandList()
         {
-            SortedDictionary<int, GloAssembly.GloAssembyCommand> comms = new SortedDictionary<int, GloAssembly.GloAssembyCommand>();
+            SortedDictionary<int, GloAssembly.GloAssemblyCommand> comms = new SortedDictionary<int, GloAssembly.GloAssemblyCommand>();
             int t = 0;
             
             int step = 0;

@@ -2,7 +2,7 @@ using System.Windows.Media;
 
 namespace EffectGenerator.GloAssembly
 {
-    public class GloAssemblyColor : GloAssembyCommand
+    public class GloAssemblyColor : GloAssemblyCommand
     {
         public Color TargetColor { get; set; }
 

@@ -3,7 +3,7 @@ namespace EffectGenerator.GloAssembly
 	/// <summary>
     /// A container for commands the GloAssembly can have
 	/// </summary>
-    public abstract class GloAssembyCommand
+    public abstract class GloAssemblyCommand
     {
         /// <summary>
         /// Full text for serialization as an assembly string
@@ -27,7 +27,7 @@ namespace EffectGenerator.GloAssembly
     /// <summary>
     /// Pauses the assembly output for Duration units after TimeStamp.
     /// </summary>
-    public class GloAssemblyDelay : GloAssembyCommand
+    public class GloAssemblyDelay : GloAssemblyCommand
     {
         private int __duration;
         /// <summary>

@@ -2,7 +2,7 @@ using System.Windows.Media;
 
 namespace EffectGenerator.GloAssembly
 {
-   public class GloAssemblyRamp : GloAssembyCommand
+   public class GloAssemblyRamp : GloAssemblyCommand
     {
         private Color __targetColor ;
         public Color TargetColor { get { return __targetColor; } set { __targetColor = value; } }
