@@ -56,112 +56,23 @@ namespace EffectGenerator
             EditFunctionCopyItem.Command = EditFunctionCopyCommand;
 		}
 
-        #region EventToStore
+        #region Events
 
-        private ColorUpdateEventHandler m_LiveColourUpdate;
-
-        public event ColorUpdateEventHandler LiveColourUpdate
-        {
-            add
-            {
-                // Lock-free add: retry Combine until no other thread swapped the delegate between
-                // read and write.
-                ColorUpdateEventHandler handler2;
-                ColorUpdateEventHandler m_LiveColourUpdate = this.m_LiveColourUpdate;
-                do
-                {
-                    handler2 = m_LiveColourUpdate;
-                    ColorUpdateEventHandler handler3 = (ColorUpdateEventHandler)Delegate.Combine(handler2, value);
-                    m_LiveColourUpdate = System.Threading.Interlocked.CompareExchange<ColorUpdateEventHandler>(ref this.m_LiveColourUpdate, handler3, handler2);
-                }
-                while (m_LiveColourUpdate != handler2);
-            }
-            remove
-            {
-                // Same compare-and-swap loop as add, using Remove; removing an absent handler
-                // leaves the list unchanged.
-                ColorUpdateEventHandler handler2;
-                ColorUpdateEventHandler m_LiveColourUpdate = this.m_LiveColourUpdate;
-                do
-                {
-                    handler2 = m_LiveColourUpdate;
-                    ColorUpdateEventHandler handler3 = (ColorUpdateEventHandler)Delegate.Remove(handler2, value);
-                    m_LiveColourUpdate = System.Threading.Interlocked.CompareExchange<ColorUpdateEventHandler>(ref this.m_LiveColourUpdate, handler3, handler2);
-                }
-                while (m_LiveColourUpdate != handler2);
-            }
-        }
-
-        private ColorUpdateEventHandler m_EndColorUpdate;
-
-        public event ColorUpdateEventHandler EndColorUpdate
-        {
-            add
-            {
-                ColorUpdateEventHandler handler2;
-                ColorUpdateEventHandler m_EndColorUpdate = this.m_EndColorUpdate;
-                do
-                {
-                    handler2 = m_EndColorUpdate;
-                    ColorUpdateEventHandler handler3 = (ColorUpdateEventHandler)Delegate.Combine(handler2, value);
-                    m_EndColorUpdate = System.Threading.Interlocked.CompareExchange<ColorUpdateEventHandler>(ref this.m_EndColorUpdate, handler3, handler2);
-                }
-                while (m_EndColorUpdate != handler2);
-            }
-            remove
-            {
-                ColorUpdateEventHandler handler2;
-                ColorUpdateEventHandler m_EndColorUpdate = this.m_EndColorUpdate;
-                do
-                {
-                    handler2 = m_EndColorUpdate;
-                    ColorUpdateEventHandler handler3 = (ColorUpdateEventHandler)Delegate.Remove(handler2, value);
-                    m_EndColorUpdate = System.Threading.Interlocked.CompareExchange<ColorUpdateEventHandler>(ref this.m_EndColorUpdate, handler3, handler2);
-                }
-                while (m_EndColorUpdate != handler2);
-            }
-        }
+        public event ColorUpdateEventHandler LiveColourUpdate;
+        public event ColorUpdateEventHandler EndColorUpdate;
 
         /// <summary>
         /// Raises with this marker as sender; no-op when nothing is subscribed.
         /// </summary>
         public void OnEndColorUpdateEvent(System.Windows.Media.Color c)
         {
-            if(m_EndColorUpdate != null)
+            if(EndColorUpdate != null)
             {
-                m_EndColorUpdate(this, c);
+                EndColorUpdate(this, c);
             }
         }
 
-        private DurationUpdateEventHandler m_DurationUpdate;
-
-        public event DurationUpdateEventHandler DurationUpdate
-        {
-            add
-            {
-                DurationUpdateEventHandler handler2;
-                DurationUpdateEventHandler m_DurationUpdate = this.m_DurationUpdate;
-                do
-                {
-                    handler2 = m_DurationUpdate;
-                    DurationUpdateEventHandler handler3 = (DurationUpdateEventHandler)Delegate.Combine(handler2, value);
-                    m_DurationUpdate = System.Threading.Interlocked.CompareExchange<DurationUpdateEventHandler>(ref this.m_DurationUpdate, handler3, handler2);
-                }
-                while (m_DurationUpdate != handler2);
-            }
-            remove
-            {
-                DurationUpdateEventHandler handler2;
-                DurationUpdateEventHandler m_DurationUpdate = this.m_DurationUpdate;
-                do
-                {
-                    handler2 = m_DurationUpdate;
-                    DurationUpdateEventHandler handler3 = (DurationUpdateEventHandler)Delegate.Remove(handler2, value);
-                    m_DurationUpdate = System.Threading.Interlocked.CompareExchange<DurationUpdateEventHandler>(ref this.m_DurationUpdate, handler3, handler2);
-                }
-                while (m_DurationUpdate != handler2);
-            }
-        }
+        public event DurationUpdateEventHandler DurationUpdate;
 
         /// <summary>
         /// Called after a new function is chosen so listeners can resize or move the marker on the
@@ -169,13 +80,13 @@ namespace EffectGenerator
         /// </summary>
         public void OnDurationUpdate(int d)
         {
-            if(m_DurationUpdate != null)
+            if(DurationUpdate != null)
             {
-                m_DurationUpdate(this, d);
+                DurationUpdate(this, d);
             }
         }
 
-        #endregion // EventToStore
+        #endregion // Events
 
         #region InterfaceImplementations
 
