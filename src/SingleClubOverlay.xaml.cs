@@ -93,9 +93,8 @@ namespace EffectGenerator {
             String converted = Encoding.ASCII.GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding(Encoding.ASCII.EncodingName, new EncoderReplacementFallback(string.Empty), new DecoderExceptionFallback()), Encoding.UTF8.GetBytes(s)));
             String result = converted.Select(c => Char.IsLetterOrDigit(c) ? c.ToString() : string.Empty).Aggregate(new StringBuilder(), (sb, t) => sb.Append(t)).ToString();
             // Extraction of the COM<integer> key value.
-            string tmp = Regex.Match(result, @"COM[0-9]+").Value;
             // This returns an empty string when no COM followed by digits is present.
-            return tmp;
+            return Regex.Match(result, @"COM[0-9]+").Value;
         }
 
         public void SetTimeReference(IScaleBase sb) {
@@ -460,7 +459,7 @@ namespace EffectGenerator {
                                     int ElapseTime = Math.Min(10, ramp.Duration - progress);
                                     Thread.Sleep(ElapseTime * 10);
                                     progress += ElapseTime;
-                                    Color tmpc = InterpolateColor(lastc, ramp.TargetColor, (double)progress / (double)ramp.Duration);
+                                    Color tmpc = InterpolateColor(lastc, ramp.TargetColor, (double)progress / ramp.Duration);
                                     WriteColourCommandToPort(tmpc);
                                 }
                                 lastc = ramp.TargetColor;
@@ -488,9 +487,9 @@ namespace EffectGenerator {
             if(1.0 < p) p = 1.0;
             // Each channel is computed in double and then truncated, so with p clamped to 0..1 the
             // result stays between the two endpoint values and fits in a byte.
-            byte R = (byte)((double)ci.R + (double)(cf.R - ci.R) * p);
-            byte G = (byte)((double)ci.G + (double)(cf.G - ci.G) * p);
-            byte B = (byte)((double)ci.B + (double)(cf.B - ci.B) * p);
+            byte R = (byte)(ci.R + (cf.R - ci.R) * p);
+            byte G = (byte)(ci.G + (cf.G - ci.G) * p);
+            byte B = (byte)(ci.B + (cf.B - ci.B) * p);
             return Color.FromRgb(R, G, B);
         }
 
@@ -502,7 +501,7 @@ namespace EffectGenerator {
             // another.
             lock(buffer) {
                 // instruction plus 3 x 8bit colours
-                buffer[0] = (byte)((int)'c');
+                buffer[0] = (byte)'c';
                 buffer[1] = c.R;
                 buffer[2] = c.G;
                 buffer[3] = c.B;

@@ -197,8 +197,6 @@ namespace EffectGenerator
             SortedDictionary<int, GloAssembly.GloAssemblyCommand> comms = new SortedDictionary<int, GloAssembly.GloAssemblyCommand>();
             int t = 0;
             
-            int step = 0;
-            
             bool change = true;
             int r;
             int g;
@@ -207,7 +205,6 @@ namespace EffectGenerator
 
             while (t < SlideStrobeParams.Duration)
             { 
-                step++;
                 if (change)
                 {
                     r = Interpolate(t, SlideStrobeParams.Duration, SlideStrobeParams.Color1Initial.R, SlideStrobeParams.Color1Final.R);
@@ -244,7 +241,7 @@ namespace EffectGenerator
             // Linear interpolation truncated toward zero, e.g. t=100, TotalTime=200, init=10,
             // final=30 gives 20. TotalTime must be non-zero; for t inside [0, TotalTime) the
             // result stays between init and final, so the byte casts above cannot overflow.
-            double ans = ((t * 1.0) / (TotalTime * 1.0)) * (final - init) + init;
+            double ans = ((double)t / TotalTime) * (final - init) + init;
             return (int)(ans);
  
 

@@ -33,8 +33,7 @@ namespace EffectGenerator.ArgWindows
             // Parameters change only here; closing the window any other way leaves them as they
             // were.
             __data.TargetColor = colorPick.SelectedColor;
-            // The cast drops any fractional part of the number.
-            __data.Duration = (int)durationNum.NumValue;
+            __data.Duration = durationNum.NumValue;
             Close();
         }
 
