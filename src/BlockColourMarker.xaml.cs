@@ -162,7 +162,7 @@ namespace EffectGenerator
         {
             // Timestamp is divided by 100 for display: 1234 shows as 12.34 and 50 as .5; because
             // of "#", 0 shows nothing before the bracket.
-            Info.Header = string.Format("{0:#.##}",__comm.Timestamp / 100.0) + "(" + __comm.Color + ")";
+            Info.Header = string.Format("{0:#.##}",__comm.Timestamp / (double)TimeLine.CENTISECONDS_PER_SECOND) + "(" + __comm.Color + ")";
         }
 
         public int TimeStamp

@@ -122,7 +122,7 @@ namespace EffectGenerator
         {
             // Timestamps are in hundredths of a second here, e.g. 250 shows as "2.5 - comment"; a
             // timestamp of 0 shows as just " - comment" because "#.##" prints nothing for zero.
-            Info.Header = string.Format("{0:#.##}", __comm.Timestamp / 100.0) + " - comment";
+            Info.Header = string.Format("{0:#.##}", __comm.Timestamp / (double)TimeLine.CENTISECONDS_PER_SECOND) + " - comment";
         }
 
         public int TimeStamp

@@ -201,7 +201,7 @@ namespace EffectGenerator
         {
             // Timestamps are shown as hundredths, e.g. 250 becomes "2.5"; with the "#.##" format 0
             // prints as an empty string.
-            this.Info.Header = string.Format("{0:#.##}", this.TimeStamp / 100.0) + " - " + __fundat.FunctionName;
+            this.Info.Header = string.Format("{0:#.##}", this.TimeStamp / (double)TimeLine.CENTISECONDS_PER_SECOND) + " - " + __fundat.FunctionName;
         }
 
         private int __time;

@@ -147,9 +147,9 @@ namespace EffectGenerator
 
         private void UpdateHeader()
         {
-            // The timestamp is divided by 100.0 to show seconds, so 250 shows as "2.5". A
-            // timestamp of 0 formats as an empty string under "#.##".
-            Info.Header = "Ramp " + string.Format("{0:#.##}", __par.Timestamp / 100.0);
+            // The timestamp is divided by CENTISECONDS_PER_SECOND to show seconds, so 250 shows as
+            // "2.5". A timestamp of 0 formats as an empty string under "#.##".
+            Info.Header = "Ramp " + string.Format("{0:#.##}", __par.Timestamp / (double)TimeLine.CENTISECONDS_PER_SECOND);
         }
         
 

@@ -132,7 +132,7 @@ namespace EffectGenerator
         private void UpdateHeader()
         {
             // Same display as the block marker: 1234 shows as 12.34.
-            Info.Header = string.Format("{0:#.##}",__comm.Timestamp / 100.0) + "(" + __comm.Color + ")";
+            Info.Header = string.Format("{0:#.##}",__comm.Timestamp / (double)TimeLine.CENTISECONDS_PER_SECOND) + "(" + __comm.Color + ")";
         }
 
         public int TimeStamp

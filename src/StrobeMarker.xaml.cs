@@ -117,7 +117,7 @@ namespace EffectGenerator
 
         private void UpdateHeader()
         {
-            Info.Header = "Strobe " + string.Format("{0:#.##}", __par.Timestamp / 100.0);
+            Info.Header = "Strobe " + string.Format("{0:#.##}", __par.Timestamp / (double)TimeLine.CENTISECONDS_PER_SECOND);
         }
 
         public int TimeStamp

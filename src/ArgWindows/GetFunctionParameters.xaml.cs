@@ -32,7 +32,7 @@ namespace EffectGenerator.ArgWindows
             set
             {
                 // Shown in hundredths, e.g. 375 displays as "3.75".
-                this.DurationText.Text = string.Format("{0:#.##}", value / 100.0);
+                this.DurationText.Text = string.Format("{0:#.##}", value / (double)TimeLine.CENTISECONDS_PER_SECOND);
             }
         }
 
