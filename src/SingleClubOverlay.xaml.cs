@@ -132,45 +132,45 @@ namespace EffectGenerator {
             while(markers.ContainsKey(fromTime_arg)) windowpos = timemap.TimeToPosition(++fromTime_arg);
 
             TailedMarker tail = new TailedMarker();
-            T tmp = new T();
-            tail.SetMarker<T>(tmp);
+            T marker = new T();
+            tail.SetMarker<T>(marker);
             // Horizontal position (in the input)
             // Note that converting between these measures won't work because of roundoff errors.
             tail.SetValue(Canvas.LeftProperty, windowpos);
             double vertOS = 25;
             tail.SetValue(Canvas.TopProperty, vertOS);
             // Width of markers that don't self-size
-            if(!tmp.GetCommandData().SelfSizeWidth) {
+            if(!marker.GetCommandData().SelfSizeWidth) {
                 int fromTime = fromTime_arg;
-                int toTime = fromTime + tmp.Duration;
+                int toTime = fromTime + marker.Duration;
                 double posLeft = windowpos;
                 double posRight = timemap.TimeToPosition(toTime);
-                tmp.Width = Math.Max(5.0, posRight - posLeft);
+                marker.Width = Math.Max(5.0, posRight - posLeft);
             }
             // Record the time stamp based on its left position (so that it doesn't be affected when it self-resizes)
-            tmp.TimeStamp = timemap.PositionToTime(windowpos);
+            marker.TimeStamp = timemap.PositionToTime(windowpos);
             // Action events
-            tmp.MouseLeftButtonDown += new MouseButtonEventHandler(SetHighLight);
-            tmp.LiveColourUpdate += new ColorUpdateEventHandler(m_LiveColourUpdate);
+            marker.MouseLeftButtonDown += new MouseButtonEventHandler(SetHighLight);
+            marker.LiveColourUpdate += new ColorUpdateEventHandler(m_LiveColourUpdate);
             // Event strategy: context=marker, event=mouse down, target=move-tail, strategy=right-click then drag
             tail.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(UserControl_PreviewMouseLeftButtonDown);
             // Event strategy: context=marker, event=mouse move, target=move-tail, strategy=capture
             tail.MouseMove += new MouseEventHandler(UserControl_MouseMove);
             // Anything that affects marker duration
-            tmp.DurationUpdate += new DurationUpdateEventHandler(m_MarkerDurationChanged);
+            marker.DurationUpdate += new DurationUpdateEventHandler(m_MarkerDurationChanged);
             // Appending markers to the dictionary is OK as long as they happen to be added in correct chronological order.
-            markers[tmp.TimeStamp] = tail;
+            markers[marker.TimeStamp] = tail;
             // Tail length
-            double tailPos = windowpos + tmp.ActualWidth + 200.0;
-            if(markers.Any(p => (p.Key > tmp.TimeStamp))) {
-                TailedMarker tmpTail = markers.First(p => (p.Key > tmp.TimeStamp)).Value;
+            double tailPos = windowpos + marker.ActualWidth + 200.0;
+            if(markers.Any(p => (p.Key > marker.TimeStamp))) {
+                TailedMarker tmpTail = markers.First(p => (p.Key > marker.TimeStamp)).Value;
                 int tmpTime = tmpTail.TimeStamp;
                 tailPos = timemap.TimeToPosition(tmpTime);
                 // In overwrite mode, this marker needs no further action other than to establish the present tail.
                 if(Mode == EditMode.KeepEmptyTime) {
                     // In shunt mode, other markers must be shifted down the timeline depending on the value of the delta change
-                    // Get a list of all keys to the right of tmp
-                    KeyValuePair<int, TailedMarker>[] rightMarkers = (markers.Where(p => (p.Key > tmp.TimeStamp)).Reverse()).ToArray();
+                    // Get a list of all keys to the right of marker
+                    KeyValuePair<int, TailedMarker>[] rightMarkers = (markers.Where(p => (p.Key > marker.TimeStamp)).Reverse()).ToArray();
                     // Iterating from the rightmost key leftwards means each shifted marker lands
                     // on a key already vacated or beyond every remaining one, so no marker still
                     // waiting to move is overwritten. The array snapshot is required because the
@@ -184,10 +184,10 @@ namespace EffectGenerator {
                 }
             }
             // Change the tail length
-            tail.TailLength = tailPos - (windowpos + tmp.ActualWidth);
+            tail.TailLength = tailPos - (windowpos + marker.ActualWidth);
             // Turns out that order does matter in WPF so make sure tail goes in before control
             markerCanvas.Children.Add(tail);
-            return tmp;
+            return marker;
         }
 
         void m_MarkerDurationChanged(IGloCommandMarker m, int delta) {
@@ -279,7 +279,7 @@ namespace EffectGenerator {
                     // handlersSet is cleared again on release.
                     if(!handlersSet) {
                         draggedMarker.CaptureMouse();
-                        draggedMarker.MouseLeftButtonUp += new MouseButtonEventHandler(TimeLine_MouseLeftButtonUp);
+                        draggedMarker.MouseLeftButtonUp += new MouseButtonEventHandler(UserControl_MouseLeftButtonUp);
                         handlersSet = true;
                     }
                     // Positions are snapped through a time value so the marker sits on a valid
@@ -292,8 +292,8 @@ namespace EffectGenerator {
             }
         }
 
-        void TimeLine_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            draggedMarker.MouseLeftButtonUp -= new MouseButtonEventHandler(TimeLine_MouseLeftButtonUp);
+        void UserControl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
+            draggedMarker.MouseLeftButtonUp -= new MouseButtonEventHandler(UserControl_MouseLeftButtonUp);
             draggedMarker.ReleaseMouseCapture();
             handlersSet = false;
             // DropMarker
@@ -321,16 +321,16 @@ namespace EffectGenerator {
         private void timemap_ScaleUpdated() {
             // Every canvas child is treated as a TailedMarker, so the canvas must hold only
             // TailedMarker instances.
-            foreach(object window in markerCanvas.Children) {
+            foreach(object child in markerCanvas.Children) {
                 // Reset the position of the marker based on the time value
-                int leftTime = (window as TailedMarker).TimeStamp;
-                int rightTime = leftTime + (window as TailedMarker).Duration;
+                int leftTime = (child as TailedMarker).TimeStamp;
+                int rightTime = leftTime + (child as TailedMarker).Duration;
                 double posOverride = timemap.TimeToPosition(leftTime);
                 double posOverrideRight = timemap.TimeToPosition(rightTime);
-                Canvas.SetLeft(window as UIElement, posOverride);
+                Canvas.SetLeft(child as UIElement, posOverride);
                 // Only resize the markers that don't self size
-                if(!(window as TailedMarker).GetCommandData().SelfSizeWidth) {
-                    (window as TailedMarker).MarkerWidth = Math.Max(5.0, posOverrideRight - posOverride); // a 5 pixel reseve to capture mouse events.
+                if(!(child as TailedMarker).GetCommandData().SelfSizeWidth) {
+                    (child as TailedMarker).MarkerWidth = Math.Max(5.0, posOverrideRight - posOverride); // a 5 pixel reseve to capture mouse events.
                 }
             }
             UpdateTailLengths();
